@@ -375,7 +375,7 @@ namespace UnityEngine
             return g;
         }
 
-        /// <summary>Starts the program afresh: loads the first scene and runs its first frame.</summary>
+        /// <summary>Starts the program afresh with the first scene.</summary>
         public static void Boot(string firstScene)
         {
             objects.Clear();
@@ -387,14 +387,15 @@ namespace UnityEngine
             Time.timeScale = 1;
             AudioListener.pause = false;
             Load(firstScene);
-            Frame();
         }
 
+        /// <summary>Builds the scene, wakes its objects and runs its first frame.</summary>
         static void Load(string name)
         {
             Console.WriteLine("scene: " + name);
             scenes[name]();
             foreach (var g in objects.Where(g => g.transform.parent is null).ToList()) Wake(g);
+            Frame();
         }
 
         public static void Frame()
