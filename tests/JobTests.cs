@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -60,7 +61,7 @@ public abstract class Play : IDisposable
     /// <summary>Puts a crystal or a bonus crystal on the ship's body for one frame.</summary>
     protected string Touch(bool bonus)
     {
-        var crystal = (GameObject)Get<Generation>("Main Camera").planet[15];
+        var crystal = Get<Generation>("Main Camera").planet[15];
         if (bonus) crystal = crystal.GetComponent<Crystall>().bonus;
         UnityEngine.Object.Instantiate(crystal, GameObject.Find("Body").transform.position, default);
         return Run("wait 0.02");
@@ -190,13 +191,13 @@ public class JobTests : Play
     {
         Boot();
         Run("PlayGame");
-        var seen = new System.Collections.Generic.HashSet<string>();
+        var seen = new HashSet<string>();
         for (int i = 0; i < 15; i++)
         {
             Fly(1);
             foreach (var g in Engine.Scene().Where(g => g.activeInHierarchy)) seen.Add(g.name.TrimEnd("0123456789".ToCharArray()));
         }
-        Assert.Superset(new System.Collections.Generic.HashSet<string> { "Planet", "Crystal", "Asteroid", "Comet", "Smoke" }, seen);
+        Assert.Superset(new HashSet<string> { "Planet", "Crystal", "Asteroid", "Comet", "Smoke" }, seen);
         Assert.DoesNotContain(Engine.Scene(), g => g.activeInHierarchy && g.GetComponent<SpriteRenderer>() != null && g.transform.position.x < Camera.x - 9 && g.transform.position.y > -6);
         Assert.Contains(Engine.Scene(), g => g.name == "Fone" && g.transform.position.x > 21);
         Assert.False(GameObject.Find("FonePlanet1"));
