@@ -72,7 +72,7 @@ namespace UnityEngine
         /// <summary>At the end of the frame, or after t seconds of scaled time.</summary>
         public static void Destroy(Object obj, float t = 0)
         {
-            var g = (obj as Component)?.gameObject ?? (GameObject)obj;
+            var g = (GameObject)obj;
             if (t > 0) Engine.Later(t, null, () => Engine.doomed.Add(g));
             else Engine.doomed.Add(g);
         }
