@@ -99,7 +99,7 @@ public class CharacterControll : MonoBehaviour {
     }
     void InptKlav()
     {
-        if (Input.GetKeyDown(KeyCode.Space))
+        if (Input.GetKeyDown(KeyCode.Space) && Time.timeScale>0)
         {
             JumpUp();
         }

@@ -90,7 +90,7 @@ public void ChooseShip()
 		GetComponent<AudioSource>().PlayOneShot(_beep); 
 	}
 
-	txtCash.text="cash: "+PlayerPrefs.GetInt("Cashs")+"  /  "+spentCash;
+	boofText=txtCash.text="cash: "+PlayerPrefs.GetInt("Cashs")+"  /  "+spentCash;
 									
 	PlayerPrefs.SetInt("priceSh"+(visualableShip/2),2);				
 	PlayerPrefs.SetInt("Shipnum",visualableShip/2);							
@@ -129,7 +129,7 @@ public void ChooseChar ()
 		GetComponent<AudioSource>().PlayOneShot(_beep); 
 		}
 						
-		txtCash.text="cash: "+PlayerPrefs.GetInt("Cashs")+"  /  "+spentCash;
+		boofText=txtCash.text="cash: "+PlayerPrefs.GetInt("Cashs")+"  /  "+spentCash;
 								
 		PlayerPrefs.SetInt("priceCh"+visualableChar,2);
 		PlayerPrefs.SetInt("Charnum",visualableChar);

@@ -145,7 +145,7 @@ public class JobTests : Play
         Assert.Equal("already\nchosen", Text("ShipLabel"));
         Run("ShipDown");
         Assert.Equal("choose", Text("ShipLabel"));
-        Run("CharUp", "ChooseChar");
+        Run("CharDown", "ChooseChar", "CharUp", "CharUp", "ChooseChar", "wait 1");
         Assert.Equal((20, 1), (Pref("Cashs"), Pref("Charnum")));
         Assert.Equal("cash: 20  /  80", Text("ShopCash"));
         var run = Run("PlayGame", "show");
@@ -282,6 +282,7 @@ public class JobTests : Play
         float x = Camera.x;
         Assert.Equal(new[] { ((int)x).ToString(), "80", "9" }, new[] { Text("PauseScore"), Text("PauseRecord"), Text("PauseCash") });
         Assert.Null(GameObject.Find("Panel"));
+        Assert.DoesNotContain("sound: jump", Run("space"));
         Run("wait 1");
         Assert.Equal(x, Camera.x);
         Run("Resume", "wait 0.1");
