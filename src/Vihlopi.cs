@@ -15,7 +15,7 @@ public class Vihlopi : MonoBehaviour {
 	/// The pool is filled in Awake so it exists before Start's coroutine reads it.
 	/// </summary>
 	void Awake(){
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < obj.Length; i++) {
 			obj [i] = Instantiate (smoke, transform.position, transform.rotation)as GameObject;
 		}
 	}
@@ -26,7 +26,7 @@ public class Vihlopi : MonoBehaviour {
 	IEnumerator Vihlop() {
 		while (gameObject)
 		{
-			for (int i=0;i<4;i++)
+			for (int i=0;i<obj.Length;i++)
 			{
 				obj[i].transform.position=transform.position;
 				obj[i].SetActive(true);
