@@ -22,10 +22,9 @@ public class Bonus : MonoBehaviour {
 
 	public void Bonuses()
     {
-		// Integer Random.Range excludes its maximum, so b is always 0 and case 0 always runs,
+		// Integer Random.Range excludes its maximum, so it is always 0 and case 0 always runs,
 		// adding 10*10 = 100 to cashUp.
-		int b = Random.Range (0, 1);
-		switch (b) {
+		switch (Random.Range (0, 1)) {
 		case 0:
 			bonus.text = "CASH +100";
 			lv.StopAllCoroutines ();

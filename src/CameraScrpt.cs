@@ -176,8 +176,7 @@ public class CameraScrpt : MonoBehaviour {
 		_gameplay = false;
         btnMenu.gameObject.SetActive(false);
         imgPanel.gameObject.SetActive(false);
-		int x = PlayerPrefs.GetInt ("Crashes")+1;
-		PlayerPrefs.SetInt ("Crashes",x);
+		PlayerPrefs.SetInt ("Crashes",PlayerPrefs.GetInt ("Crashes")+1);
 		// This compares against the stored record before SaveScore1 overwrites it. With a saved
 		// 500, reaching x 420 shows 80, while reaching 530 gives y = -30 and shows "new record".
 		int y = PlayerPrefs.GetInt ("hScore") - (int)transform.position.x;
